@@ -1,0 +1,8 @@
+namespace WarriorSmasher.Controls
+{
+    public enum IconType
+    {
+        Solid,
+        Regular,
+    }
+}

@@ -1,0 +1,10 @@
+namespace WarriorSmasher.Models
+{
+    public enum WariorAnimationStatesEnum
+    {
+        Idle,
+        Walk,
+        Attack,
+        Die,
+    }
+}
