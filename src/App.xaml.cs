@@ -36,6 +36,7 @@ namespace WarriorSmasher
         protected override void OnStart ()
 		{
 			// Handle when your app starts
+			DataManager.MessageInterpreter();
 		}
 
 		protected override void OnSleep ()
