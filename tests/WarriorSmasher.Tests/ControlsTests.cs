@@ -129,8 +129,7 @@ namespace WarriorSmasher.Tests
             var clicked = new List<string>();
             Game.OnLoop(() =>
             {
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync();
+                Game.CloseAllPopups();
                 PopupPage.Show("Title", "Text", new List<PopupButtonModel>
                 {
                     new PopupButtonModel(2, "Second", "\uf002", "#000000", () => clicked.Add("Second")),

@@ -71,6 +71,21 @@ namespace WarriorSmasher.Tests
 
         public static string Screen() => OnLoop(() => screen.Show(new List<View>()));
 
+        /// <summary>
+        /// Waits until the screen has a line that matches the pattern.
+        /// </summary>
+        static void WaitForScreen(string pattern, string what) =>
+            WaitFor(() => Regex.IsMatch(screen.Show(new List<View>()), pattern, RegexOptions.Multiline), what);
+
+        /// <summary>
+        /// Closes every pop-up now shown. Runs on the main loop.
+        /// </summary>
+        public static void CloseAllPopups()
+        {
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync();
+        }
+
         public static int Mark() => output.Text.Length;
 
         /// <summary>
@@ -96,14 +111,13 @@ namespace WarriorSmasher.Tests
         {
             var app = OnLoop(() =>
             {
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync();
+                CloseAllPopups();
                 Settings.SavedData = new ModelToSave();
                 RateApp.RateQuestionShowed = false;
                 return Program.StartApp();
             });
             if (waitForRoad)
-                WaitFor(() => Regex.IsMatch(screen.Show(new List<View>()), @"^\[\d+\] Play$", RegexOptions.Multiline), "the Play pop-up");
+                WaitForScreen(@"^\[\d+\] Play$", "the Play pop-up");
             return app;
         }
 
@@ -135,7 +149,7 @@ namespace WarriorSmasher.Tests
         /// Waits for the round to end, with the end pop-up or the rating prompt on top.
         /// </summary>
         public static void EndRound() =>
-            WaitFor(() => Regex.IsMatch(screen.Show(new List<View>()), @"^--- PopupPage ---\n(.*\n)*\[\d+\] (Again|Rate now!)$", RegexOptions.Multiline), "the round to end");
+            WaitForScreen(@"^--- PopupPage ---\n(.*\n)*\[\d+\] (Again|Rate now!)$", "the round to end");
 
         /// <summary>
         /// The saved data as the properties file holds it.
