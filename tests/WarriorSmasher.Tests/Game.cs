@@ -98,7 +98,6 @@ namespace WarriorSmasher.Tests
         /// </summary>
         public static App Start(ModelToSave stored = null, bool waitForRoad = true)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(PropertiesFile.FilePath));
             new PropertiesFile().SerializePropertiesAsync(new Dictionary<string, object> { { "json", JsonConvert.SerializeObject(stored ?? new ModelToSave()) } }).Wait();
             return Launch(waitForRoad);
         }
