@@ -48,13 +48,13 @@ namespace WarriorSmasher
             animation.TranslationY = -100;
             // A value from 0 to 3 picks one of the four columns; the warrior is placed in the top
             // grid row.
-            int row = rand.Next(0, 4);
+            int column = rand.Next(0, 4);
             lock (grid.Children)
             {
-                grid.Children.Add(animation, row, 0);
+                grid.Children.Add(animation, column, 0);
             }
 
-            Characters.Add(new KeyValuePair<int, AnimatedImage<Models.WariorAnimationStatesEnum>>(row, animation));
+            Characters.Add(new KeyValuePair<int, AnimatedImage<Models.WariorAnimationStatesEnum>>(column, animation));
             animation.RotationY = rand.Next(0, 100) > 50 ? 180 : 0;
             animation.OnClickEvent += onClickCharacter;
 
@@ -193,8 +193,8 @@ namespace WarriorSmasher
             lock (gridForBlood.Children)
             {
                 // The warrior's column is its lane, so the blood lands in the same lane.
-                int row = Grid.GetColumn(warrior);
-                gridForBlood.Children.Add(lastrenderer, row, 0);
+                int column = Grid.GetColumn(warrior);
+                gridForBlood.Children.Add(lastrenderer, column, 0);
             }
             // Matches the warrior's current position along its walk.
             lastrenderer.TranslationY = warrior.TranslationY;
