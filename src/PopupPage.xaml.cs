@@ -245,14 +245,13 @@ namespace WarriorSmasher
                         // The star shrinks to nothing before its font is swapped, so the switch
                         // from outline to solid glyph is hidden.
                         await icon.ScaleTo(0, 250);
-                        Action showTask = new Action(() =>
+                        // Font and colour changes are posted to the main thread because this code
+                        // runs on a background task.
+                        Device.BeginInvokeOnMainThread(() =>
                         {
                             icon.FontFamily = IconFontSolid;
                             icon.TextColor = Color.Gold;
                         });
-                        // Font and colour changes are posted to the main thread because this code
-                        // runs on a background task.
-                        Device.BeginInvokeOnMainThread(showTask);
                         // Not awaited, so the task ends while the star grows back; the grow may
                         // start before the posted font swap has run.
                         icon.ScaleTo(1, 350);

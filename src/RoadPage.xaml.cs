@@ -127,13 +127,12 @@ namespace WarriorSmasher
             {
                 // Warriors are stopped and hidden in this loop and removed in the next, since
                 // removing them while enumerating would change the collection.
-                foreach (View card in grid.Children)
+                foreach (View child in grid.Children)
                 {
-                    if (card is AnimatedImage<Models.WariorAnimationStatesEnum>)
+                    if (child is AnimatedImage<Models.WariorAnimationStatesEnum> warrior)
                     {
-                        var charact = (card as AnimatedImage<Models.WariorAnimationStatesEnum>);
-                        charact.Stop();
-                        charact.IsVisible = false;
+                        warrior.Stop();
+                        warrior.IsVisible = false;
                     }
                 }
             }

@@ -14,9 +14,7 @@ namespace WarriorSmasher.SmallActions
         /// </summary>
         public static void Save()
         {
-            var jsom = JsonConvert.SerializeObject(Settings.SavedData);
-
-            Application.Current.Properties["json"] = jsom;
+            Application.Current.Properties["json"] = JsonConvert.SerializeObject(Settings.SavedData);
 
             Application.Current.SavePropertiesAsync();
         }
