@@ -50,16 +50,17 @@ namespace WarriorSmasher.Host
         }
 
         /// <summary>
-        /// Prints the screen where it has changed since it was last printed.
+        /// Prints the screen where it has changed since it was last printed. The numbers always
+        /// point at what is shown now, also when a new warrior looks the same as the one before.
         /// </summary>
         public void PrintIfChanged()
         {
             var tappables = new List<View>();
             string text = Show(tappables);
+            printedTappables = tappables;
             if (text == printed)
                 return;
             printed = text;
-            printedTappables = tappables;
             Console.Write(text);
         }
 
